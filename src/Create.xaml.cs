@@ -149,7 +149,7 @@ namespace QuickWPFMonthCalendar
         protected string returnImagePath(System.Windows.Controls.Image img)
         {
             System.Windows.Media.Imaging.BitmapImage image = (System.Windows.Media.Imaging.BitmapImage)img.Source;
-            return CopyImage(image.UriSource.AbsolutePath);
+            return CopyImage(image.UriSource.LocalPath);
         }
 
         #endregion

@@ -164,6 +164,10 @@ namespace QuickWPFMonthCalendar
             int year = (int)cboYear.SelectedItem;
             int month = cboMonth.SelectedIndex + 1;
             DateTime start = new DateTime(year, month, 1);
+            // inicia and its callers both refresh, so each run starts from empty lists; doubled
+            // containers would advance a cell's picture twice per tick.
+            Listdiary = new List<Diary>();
+            ListContainer = new List<Container>();
             DB.Execute db = new Execute();
             //Get Data
             var ds = db.Select_tblBody();
