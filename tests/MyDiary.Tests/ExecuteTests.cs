@@ -64,8 +64,9 @@ namespace MyDiary.Tests
             Assert.Equal("first entry", row["Body"].ToString());
             Assert.Equal(day, DateTime.Parse(row["DateFormat"].ToString()));
             Assert.Equal(new[] { "Images\\2024-03-05\\a0.jpg", "Images\\2024-03-05\\b0.jpg" }, Paths(exec, id));
-            Assert.Contains(Rows(exec.Select_tblBody()), r => r["Id"].ToString() == id && r["Body"].ToString() == "first entry");
-            Assert.Equal(2, Rows(exec.Select_tblBody()).Count);
+            List<DataRow> all = Rows(exec.Select_tblBody());
+            Assert.Contains(all, r => r["Id"].ToString() == id && r["Body"].ToString() == "first entry");
+            Assert.Equal(2, all.Count);
         }
 
         [Fact]
