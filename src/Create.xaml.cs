@@ -20,8 +20,8 @@ namespace QuickWPFMonthCalendar
     public partial class Create : Window
     {
         /// <summary>
-        /// Set by IsExist when the shown date has a diary row. It chooses update or insert on save
-        /// and whether delete removes database rows.
+        /// Set by IsExist when the shown date has a diary row, and by a save that inserts one. It
+        /// chooses update or insert on save and whether delete removes database rows.
         /// </summary>
         bool isEdit = false;
         QuickWPFMonthCalendar.DB.Tables.Settings Settings = new QuickWPFMonthCalendar.DB.Tables.Settings();
@@ -48,12 +48,16 @@ namespace QuickWPFMonthCalendar
 
         #region "Function"
         /// <summary>
-        /// Loads the body and image thumbnails for the shown date. With no matching row, it clears
-        /// the image list and hides Delete.
+        /// Loads the body and image thumbnails for the shown date in place of the previous date's.
+        /// With no matching row, the list stays empty, the body is kept unless it was the previous
+        /// date's entry, and Delete is hidden.
         /// </summary>
         private void IsExist()
         {
+            if (isEdit)
+                txbBody.Text = string.Empty;
             isEdit = false;
+            lstImage.Items.Clear();
             Execute exec = new Execute();
             DateTime dateBackup = DateTime.Parse(btnTitle.Text.ToString());
             DataSet diarys = exec.Select_tblBody(dateBackup);
@@ -82,10 +86,7 @@ namespace QuickWPFMonthCalendar
                 }
             }
             if (!isEdit)
-            {
-                lstImage.Items.Clear();
                 btnDelete.Visibility = Visibility.Hidden;
-            }
             else
                 btnDelete.Visibility = Visibility.Visible;
         }
@@ -138,6 +139,8 @@ namespace QuickWPFMonthCalendar
             b.BeginInit();
             Uri uri = new Uri(string.Format(path), UriKind.RelativeOrAbsolute);
             b.UriSource = uri;
+            // Read at once, so the file stays free to be deleted with its date folder.
+            b.CacheOption = BitmapCacheOption.OnLoad;
             b.EndInit();
             img.Source = b;
             img.Stretch = Stretch.Uniform; // Aspect ratio
@@ -191,6 +194,8 @@ namespace QuickWPFMonthCalendar
                 showMessage(exec._error);
                 return;
             }
+            // The row exists now, so another save in this window updates it.
+            isEdit = true;
             #region "Image"
             // Reselecting is needed because a freshly inserted row's Id is only known from the
             // database.
@@ -240,9 +245,9 @@ namespace QuickWPFMonthCalendar
             string path = copyPath.Replace("/", "\\");
             string fullPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             DateTime dateBackup = DateTime.Parse(btnTitle.Text.ToString());
-            // This creates Images\yyyy-MM-dd relative to the current working directory.
-            if (!Directory.Exists("Images\\" + dateBackup.ToString("yyyy-MM-dd")))
-                Directory.CreateDirectory("Images\\" + dateBackup.ToString("yyyy-MM-dd"));
+            // This creates Images\yyyy-MM-dd in the executable's folder.
+            if (!Directory.Exists(fullPath + "\\Images\\" + dateBackup.ToString("yyyy-MM-dd")))
+                Directory.CreateDirectory(fullPath + "\\Images\\" + dateBackup.ToString("yyyy-MM-dd"));
             string pathImg = string.Empty;
             // A picture already in this date's folder under the same name keeps its stored path
             // and is not copied again.
@@ -254,7 +259,7 @@ namespace QuickWPFMonthCalendar
             for (int i = 0; i < 50; i++)
             {
                 pathImg = "Images\\" + dateBackup.ToString("yyyy-MM-dd") + "\\" + Path.GetFileNameWithoutExtension(path) + i.ToString() + Path.GetExtension(path);
-                if (!File.Exists(pathImg))
+                if (!File.Exists(fullPath + "\\" + pathImg))
                 {
                     break;
                 }
@@ -301,8 +306,9 @@ namespace QuickWPFMonthCalendar
             }
             try
             {
-                if (Directory.Exists(string.Format("Images/{0}",dateBackup.ToString("yyyy-MM-dd"))))
-                    Directory.Delete(string.Format("Images/{0}", dateBackup.ToString("yyyy-MM-dd")), true);
+                string dir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Images\\" + dateBackup.ToString("yyyy-MM-dd");
+                if (Directory.Exists(dir))
+                    Directory.Delete(dir, true);
             }
             catch (IOException ex)
             {

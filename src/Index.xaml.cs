@@ -80,6 +80,7 @@ namespace QuickWPFMonthCalendar
             Listadd = new List<Button>();
             ListtbInfo = new List<TextBlock>();
             Listimg = new List<Image>();
+            Listbgimg = new List<Image>();
             Listdiary = new List<Diary>();
             ListContainer = new List<Container>();
             RotateImage = new List<int>();
@@ -113,16 +114,19 @@ namespace QuickWPFMonthCalendar
             intmonth = int.Parse(start.DayOfWeek.ToString("d")) + 1;
             // The bound is the month length plus the offset, so the loop visits exactly the cells
             // that receive a day. For a 30-day month starting Wednesday, i runs 4..33. day
-            // advances only when a cell named tb_i is found.
+            // advances only when a cell named tb_{cell} is found.
             for (int day = 1, i = intmonth; i <= int.Parse(start.AddMonths(1).AddDays(-1).Day.ToString("d")) + intmonth - 1; i++)
             {
+                // Past the 35 cells (the 30th or 31st of a month starting on Friday or Saturday),
+                // days go to the empty first cells of the grid, in the same weekday column.
+                int cell = (i - 1) % 35 + 1;
                 foreach (var tb in Listtb)
                 {
-                    if (tb.Name.Equals("tb_" + i.ToString()))
+                    if (tb.Name.Equals("tb_" + cell.ToString()))
                     {
                         tb.Text = day.ToString();
                         //Change Background image
-                        foreach (var bgimg in Listbgimg) if (bgimg.Name.Equals("bgimg_" + i.ToString()))
+                        foreach (var bgimg in Listbgimg) if (bgimg.Name.Equals("bgimg_" + cell.ToString()))
                             {
                                 //IF Today
                                 DateTime date = DateTime.Now;
@@ -139,7 +143,7 @@ namespace QuickWPFMonthCalendar
                 // for edit where an entry exists.
                 foreach (var add in Listadd)
                 {
-                    if (add.Name.Equals("add_" + i.ToString()))
+                    if (add.Name.Equals("add_" + cell.ToString()))
                     {
                         add.Visibility = Visibility.Visible;
                     }
@@ -322,6 +326,8 @@ namespace QuickWPFMonthCalendar
             imgsource.BeginInit();
             Uri myUri = new Uri(dir+"\\"+path, UriKind.RelativeOrAbsolute);
             imgsource.UriSource = myUri;
+            // Read at once, so Create can delete the file with its date folder.
+            imgsource.CacheOption = BitmapCacheOption.OnLoad;
             imgsource.EndInit();
             return imgsource;
         }

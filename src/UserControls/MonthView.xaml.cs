@@ -16,7 +16,8 @@ namespace QuickWPFMonthCalendar.UserControls
     public partial class MonthView : UserControl
     {
         /// <summary>
-        /// Culture from the current UI language; its calendar supplies the days in each month.
+        /// Culture from the current UI language. The days in each month are counted in the
+        /// Gregorian calendar, as DateTime's year and month are, whatever this culture's calendar.
         /// </summary>
         CultureInfo _cultureInfo;
         /// <summary>
@@ -86,7 +87,7 @@ namespace QuickWPFMonthCalendar.UserControls
             _DisplayMonth = _DisplayStartDate.Month;
             _DisplayYear = _DisplayStartDate.Year;
 
-            int DaysInMonth = _cultureInfo.Calendar.GetDaysInMonth(_DisplayStartDate.Year, _DisplayStartDate.Month);
+            int DaysInMonth = DateTime.DaysInMonth(_DisplayStartDate.Year, _DisplayStartDate.Month);
             // Sunday is 0 through Saturday 6, so this counts empty cells before day 1.
             int OffsetDays = (int)Enum.ToObject(typeof(DayOfWeek), _DisplayStartDate.DayOfWeek);
 
@@ -123,7 +124,7 @@ namespace QuickWPFMonthCalendar.UserControls
                 if (DesignerProperties.GetIsInDesignMode(this))
                 {
                     Random rand = new Random();
-                    if (rand.Next(1) < .25)
+                    if (rand.NextDouble() < .25)
                     {
                         DayBoxAppointmentControl dayBoxAppointment = new DayBoxAppointmentControl();
                         dayBoxAppointment.DisplayText.Text = "Apt on " + i.ToString() + "th";
