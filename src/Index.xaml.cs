@@ -24,7 +24,7 @@ namespace QuickWPFMonthCalendar
         /// triggering rebuilds while code fills and selects them.
         /// </summary>
         private bool isEnable = false;
-        private int intmonth = 1;
+        private int firstCell = 1;
         private List<TextBlock> Listtb = new List<TextBlock>();
         private List<Button> Listedit = new List<Button>();
         private List<Button> Listadd = new List<Button>();
@@ -39,21 +39,20 @@ namespace QuickWPFMonthCalendar
         public Index()
         {
             InitializeComponent();
-            Appointment EventDates = new Appointment();
             isEnable = false;
             // The month names come from formatting each month of the current year with "MMMM", so
             // they follow the current culture and match the lookup of today's month below.
             // Position in the list is the month number minus 1, which is read back as
             // SelectedIndex + 1.
-            string monthname = DateTime.Today.ToString("yyyy");
-            DateTime monthstart = DateTime.Parse(monthname += "/01/01");
-            List<string> ihatedict = new List<string>();
+            string yearStart = DateTime.Today.ToString("yyyy");
+            DateTime monthstart = DateTime.Parse(yearStart += "/01/01");
+            List<string> monthNames = new List<string>();
             for (int i = 1; i <= 12; i++)
             {
-                ihatedict.Add(monthstart.ToString("MMMM"));
+                monthNames.Add(monthstart.ToString("MMMM"));
                 monthstart = monthstart.AddMonths(1);
             }
-            cboMonth.ItemsSource = ihatedict;
+            cboMonth.ItemsSource = monthNames;
             // Years run from 50 before to 49 after the current year. They are stored as int, so
             // (int)cboYear.SelectedItem can unbox them.
             for (int i = -50; i < 50; i++)
@@ -61,7 +60,7 @@ namespace QuickWPFMonthCalendar
                 cboYear.Items.Add(DateTime.Today.AddYears(i).Year);
             }
             var mont = DateTime.Today.ToString("MMMM");
-            cboMonth.SelectedItem = ihatedict.FirstOrDefault(w => w == mont);
+            cboMonth.SelectedItem = monthNames.FirstOrDefault(w => w == mont);
             cboYear.SelectedItem = DateTime.Today.Year;
             inicia();
 
@@ -111,11 +110,11 @@ namespace QuickWPFMonthCalendar
                 add.Visibility = Visibility.Hidden;
             }
             //one till end
-            intmonth = int.Parse(start.DayOfWeek.ToString("d")) + 1;
+            firstCell = (int)start.DayOfWeek + 1;
             // The bound is the month length plus the offset, so the loop visits exactly the cells
             // that receive a day. For a 30-day month starting Wednesday, i runs 4..33. day
             // advances only when a cell named tb_{cell} is found.
-            for (int day = 1, i = intmonth; i <= int.Parse(start.AddMonths(1).AddDays(-1).Day.ToString("d")) + intmonth - 1; i++)
+            for (int day = 1, i = firstCell; i <= start.AddMonths(1).AddDays(-1).Day + firstCell - 1; i++)
             {
                 // Past the 35 cells (the 30th or 31st of a month starting on Friday or Saturday),
                 // days go to the empty first cells of the grid, in the same weekday column.
@@ -606,9 +605,8 @@ namespace QuickWPFMonthCalendar
             // Only a double-click opens an entry.
             if (e.ClickCount == 2)
             {
-                TextBlock rect = (TextBlock)sender;
-                string name = rect.Name;
-                string[] names = name.Split('_');
+                TextBlock tbInfo = (TextBlock)sender;
+                string[] names = tbInfo.Name.Split('_');
                 // AddTb adds tb_1..tb_35 in order, so Listtb[n-1] is the day text of cell n.
                 var tb = Listtb[int.Parse(names[1])-1];
                 Container container = new Container();
@@ -651,13 +649,13 @@ namespace QuickWPFMonthCalendar
             if (names[0].Equals("add") || names[0].Equals("edit"))
             {
                 DateTime dt = DateTime.Now;
-                foreach (var tb in Listtb) if (tb.Name.Equals("tb_" + names[1].ToString()))
+                foreach (var tb in Listtb) if (tb.Name.Equals("tb_" + names[1]))
                     {
                         dt = new DateTime(year, month, int.Parse(tb.Text));
                         break;
                     }
                 // The date is passed as "yyyy/MM/dd", for example "2024/03/05".
-                Create d = new Create(dt.ToString("yyyy/MM/dd"));
+                Create d = new Create(dt.ToString(Const.JapaneseFormatDate));
                 d.ShowDialog();
             }
             // The grid is rebuilt after the dialog closes so that a saved entry appears.
