@@ -59,7 +59,7 @@ namespace QuickWPFMonthCalendar
             isEdit = false;
             lstImage.Items.Clear();
             Execute exec = new Execute();
-            DateTime dateBackup = DateTime.Parse(btnTitle.Text.ToString());
+            DateTime dateBackup = DateTime.Parse(btnTitle.Text);
             DataSet diarys = exec.Select_tblBody(dateBackup);
             foreach (DataTable dt in diarys.Tables)
             {
@@ -177,7 +177,7 @@ namespace QuickWPFMonthCalendar
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
             Execute exec = new Execute();
-            DateTime dateBackup = DateTime.Parse(btnTitle.Text.ToString());
+            DateTime dateBackup = DateTime.Parse(btnTitle.Text);
             List<Diary> listDiary = new List<Diary>();
             Diary diary = new Diary();
             diary.Body = txbBody.Text;
@@ -210,12 +210,11 @@ namespace QuickWPFMonthCalendar
                 foreach (DataRow dr in dt.Rows)
                 {
                     List<Images> listImg = new List<Images>();
-                    foreach (var img in lstImage.Items)
+                    foreach (System.Windows.Controls.Image img in lstImage.Items)
                     {
                         Images image = new Images();
-                        System.Windows.Controls.Image img1 = ((System.Windows.Controls.Image)img);
                         image.Id_diary = dr["Id"].ToString();
-                        image.Path = returnImagePath(img1);
+                        image.Path = returnImagePath(img);
                         listImg.Add(image);
                     }
                     exec.Insert_tblImages(listImg);
@@ -244,7 +243,7 @@ namespace QuickWPFMonthCalendar
             // file-system path.
             string path = copyPath.Replace("/", "\\");
             string fullPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            DateTime dateBackup = DateTime.Parse(btnTitle.Text.ToString());
+            DateTime dateBackup = DateTime.Parse(btnTitle.Text);
             // This creates Images\yyyy-MM-dd in the executable's folder.
             if (!Directory.Exists(fullPath + "\\Images\\" + dateBackup.ToString("yyyy-MM-dd")))
                 Directory.CreateDirectory(fullPath + "\\Images\\" + dateBackup.ToString("yyyy-MM-dd"));
@@ -280,7 +279,7 @@ namespace QuickWPFMonthCalendar
         {
             if (MessageBoxResult.No == MessageBox.Show("wont delete this diary day?", "", MessageBoxButton.YesNo, MessageBoxImage.Warning))
                 return;
-            DateTime dateBackup = DateTime.Parse(btnTitle.Text.ToString());
+            DateTime dateBackup = DateTime.Parse(btnTitle.Text);
             Execute exec = new Execute();
             if (isEdit)
             {
