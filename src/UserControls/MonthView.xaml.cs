@@ -27,7 +27,7 @@ namespace QuickWPFMonthCalendar.UserControls
         public DateTime _DisplayStartDate;
         public int _DisplayMonth, _DisplayYear;
         /// <summary>
-        /// Day being filled, read by FindComputer, because a Predicate takes no extra argument.
+        /// Day being filled, read by IsOnDay, because a Predicate takes no extra argument.
         /// </summary>
         int iday;
         /// <summary>
@@ -89,7 +89,7 @@ namespace QuickWPFMonthCalendar.UserControls
 
             int DaysInMonth = DateTime.DaysInMonth(_DisplayStartDate.Year, _DisplayStartDate.Month);
             // Sunday is 0 through Saturday 6, so this counts empty cells before day 1.
-            int OffsetDays = (int)Enum.ToObject(typeof(DayOfWeek), _DisplayStartDate.DayOfWeek);
+            int OffsetDays = (int)_DisplayStartDate.DayOfWeek;
 
             int row = 0;
             WeekOfDaysControls weekOfDays = new WeekOfDaysControls();
@@ -138,7 +138,7 @@ namespace QuickWPFMonthCalendar.UserControls
                         iday = i;
                         // Matches by day of month only, so the list must hold just the displayed
                         // month's appointments.
-                        List<Appointment> listAppointments = _monthAppointments.FindAll(FindComputer);
+                        List<Appointment> listAppointments = _monthAppointments.FindAll(IsOnDay);
                         foreach (Appointment item in listAppointments)
                         {
                             DayBoxAppointmentControl dayBoxAppointment = new DayBoxAppointmentControl();
@@ -158,7 +158,7 @@ namespace QuickWPFMonthCalendar.UserControls
             MonthViewGrid.Children.Add(weekOfDays);
         }
 
-        bool FindComputer(Appointment apt)
+        bool IsOnDay(Appointment apt)
         {
             if (apt.StartTime.Day == iday)
                 return true;
@@ -177,7 +177,7 @@ namespace QuickWPFMonthCalendar.UserControls
 
             // Blank cells after the last day. E.g. 31 days from a Wednesday end on Friday (5),
             // giving 1 extra, so (31+3+1)/7 = 5 rows.
-            int extraDays = 7 - (((int)Enum.ToObject(typeof(DayOfWeek), Date.DayOfWeek)) + 1);
+            int extraDays = 7 - ((int)Date.DayOfWeek + 1);
 
             for (int i = 1; i <= (DaysInMonth + OffSetDays + extraDays) / 7; i++)
             {
